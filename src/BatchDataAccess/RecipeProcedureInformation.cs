@@ -1,0 +1,35 @@
+using System;
+
+namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
+{
+    /// <summary>
+    /// Recipe procedure information
+    /// </summary>
+    public struct RecipeProcedureInformation
+    {
+        /// <summary>
+        /// Recipe name
+        /// </summary>
+        public string Name;
+
+        /// <summary>
+        /// Procedure file path
+        /// </summary>
+        public string FilePath;
+
+        /// <summary>
+        /// Recipe comment
+        /// </summary>
+        public string Comment;
+
+        /// <summary>
+        /// Modified time of the procedure file
+        /// </summary>
+        public DateTime ModifiedDateTime;
+
+        /// <summary>
+        /// Error code of the procedure
+        /// </summary>
+        public uint HasError;
+    }
+}
