@@ -2170,7 +2170,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
 
             // Get function block path
             string tagInstrumentPath = null;
-            if ((filePathWrpper.GetFCSBlockPathByName(tagInfo.strStatinName, tagInfo.strFileName, tagInfo.strTagName, ref tagInstrumentPath) != Misc.SUCCEED_INTERFACE)
+            if ((filePathWrpper.GetFCSBlockPathByName(tagInfo.strStatinName, Path.GetFileNameWithoutExtension(tagInfo.strFileName), tagInfo.strTagName, ref tagInstrumentPath) != Misc.SUCCEED_INTERFACE)
                 || !File.Exists(tagInstrumentPath))
             {
                 info.HasError = Misc.ERROR_INTERFACE_ERROR;
