@@ -62,6 +62,7 @@ namespace BatchDataAccess.Tests
 
             this.LayRecipes(Path.Combine(this.BatchPath, Misc.FILE_SUBPATH_OF_RECIPE));
             this.LaySystemView();
+            this.LayCommonBlocks();
         }
 
         /// <summary>
@@ -163,6 +164,51 @@ namespace BatchDataAccess.Tests
             WriteProcedure(Path.Combine(operations, "OP1.edf"), "OPMG", 32, new[] { Edf.Record(32, 0, "Operation one", 24, "UOP1") });
             WriteProcedure(Path.Combine(operations, "OP2.edf"), "OPMG", 32, new[] { Edf.Record(32, 0, "Operation two", 24, "UOP2") });
             WriteRecipeHeader(operations, "NotAnOperation", new string[0][]);
+        }
+
+        /// <summary>
+        /// Writes a common block file: data items (FDTI), menus (FCMN), array correspondence (ARRY)
+        /// </summary>
+        /// <param name="path">File path</param>
+        /// <param name="editorId">Editor id in the header</param>
+        /// <param name="itemCount">Number of FDTI records</param>
+        /// <param name="items">The first FDTI records; the others are empty</param>
+        /// <param name="menus">FCMN records</param>
+        private static void WriteCommonBlock(string path, uint editorId, int itemCount, byte[][] items, params byte[][] menus)
+        {
+            byte[][] records = Enumerable.Range(0, itemCount).Select(i => (i < items.Length) ? items[i] : new byte[152]).ToArray();
+            Edf.Write(path, Misc.ID_COMMON_BLOCK_FILE, editorId, ModifyTime,
+                "FDTI", 152, records, "FCMN", 2056, menus, "ARRY", 4, new[] { Edf.Record(4, 0, (ushort)1, 2, (ushort)2) });
+        }
+
+        /// <summary>
+        /// Lays out the common blocks at the Windows-style paths the library builds: CommonBlock.dat, CB0001 and CB0002,
+        /// CB0003 of another kind, CB0004 with 63 data items, and UnitCB.edf
+        /// </summary>
+        private void LayCommonBlocks()
+        {
+            File.WriteAllLines(Path.Combine(this.SystemViewPath, "CommonBlock.dat"), new[] { "1\tCBA\tCommon block A", "2\tCBB\tCommon block B" });
+            string folder = this.SystemViewPath + @"\Batch\COMMON_BLOCK\";
+            byte[][] items =
+            {
+                Edf.Record(152, 0, "ITM1", 8, "Item one", 24, "10", 59, (byte)1, 136, (ushort)2, 138, (ushort)3, 143, (byte)1),
+                Edf.Record(152, 0, "ITM2", 8, "Item two", 24, "ABC", 59, (byte)2, 143, (byte)2),
+                Edf.Record(152, 0, "ITM3", 8, "Item three", 59, (byte)0, 143, (byte)3),
+                Edf.Record(152, 0, "ITM4", 8, "Item four", 59, (byte)5),
+            };
+            WriteCommonBlock(folder + "CB0001.edf", Misc.ID_COMMON_BLOCK_BUILDER, 64, items,
+                Edf.Record(2056, 0, (ushort)1, 8, "LOW", 24, "L", 40, "HIGH", 56, "H"),
+                Edf.Record(2056, 0, (ushort)2, 8, "A", 24, "1", 40, "B", 56, "2"),
+                Edf.Record(2056, 0, (ushort)3, 8, "X", 40, "Y"));
+            WriteCommonBlock(folder + "CB0002.edf", Misc.ID_COMMON_BLOCK_BUILDER, 64,
+                new[] { Edf.Record(152, 0, "QTY", 8, "Quantity"), Edf.Record(152, 0, "TEMP", 8, "Temperature", 59, (byte)2) });
+            WriteCommonBlock(folder + "CB0003.edf", Misc.ID_RECIPE_PROCEDURE_BUILDER, 64, items);
+            WriteCommonBlock(folder + "CB0004.edf", Misc.ID_COMMON_BLOCK_BUILDER, 63, items);
+
+            Edf.Write(this.SystemViewPath + @"\Batch\" + Misc.FILE_NAME_UNIT_COMMON_BLOCK, Misc.ID_UNIT_COMMON_BLOCK_FILE, Misc.ID_UNIT_COMMON_BLOCK_BUILDER, ModifyTime,
+                "UTCB", 144, new[] { Edf.Record(144, 0, "UNIT1", 16, "CBA", 24, "CBB"), Edf.Record(144, 0, "UNIT2", 16, "CBB") },
+                "OPCB", 144, new[] { Edf.Record(144, 0, "OPA", 16, "CBA") },
+                "GNCB", 136, new[] { Edf.Record(136, 0, "CHG", 8, "CBA", 16, "CBB") });
         }
 
         /// <summary>
