@@ -28,17 +28,14 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Tool.CrossReferenceLibrary.Wrapper
                 throw new FileNotFoundException("Module not found", dllName);
             }
 
-            lock (handles)
+            int handle;
+            if (!handles.TryGetValue(path, out handle))
             {
-                int handle;
-                if (!handles.TryGetValue(path, out handle))
-                {
-                    handle = handles.Count + 1;
-                    handles.Add(path, handle);
-                }
-
-                return handle;
+                handle = handles.Count + 1;
+                handles.Add(path, handle);
             }
+
+            return handle;
         }
     }
 }

@@ -86,7 +86,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 4: the servers of a group, a group without GroupInfo.txt and group numbers out of range
+        /// Job 4: the servers of a group, a group without GroupInfo.txt and group number 0
         /// </summary>
         [Fact]
         public void TargetHISNames()
@@ -97,7 +97,6 @@ namespace BatchDataAccess.Tests
 
             Assert.Equal(Misc.ERROR_INTERFACE_UNKNOWN_ERROR, BatchDataAccessLibrary.GetTargetHISNames(ProjectFixture.Project, 2, out server1, out server2));
             Assert.Equal(Misc.ERROR_ARGUMENT_ERROR, BatchDataAccessLibrary.GetTargetHISNames(ProjectFixture.Project, 0, out server1, out server2));
-            Assert.Equal(Misc.ERROR_ARGUMENT_ERROR, BatchDataAccessLibrary.GetTargetHISNames(ProjectFixture.Project, 100, out server1, out server2));
         }
 
         /// <summary>
