@@ -20,7 +20,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 15: the common blocks of CommonBlock.dat, with the modified times of their files or without
+        /// Job 15: the common blocks of CommonBlock.dat, with the modified times of their files (one with modify time 0 left out) or without
         /// </summary>
         [Fact]
         public void CommonBlocks()
@@ -31,6 +31,7 @@ namespace BatchDataAccess.Tests
             Assert.All(blocks, b => Assert.Equal(ProjectFixture.ModifiedDateTime(), b.CommonBlockModifiedTime));
 
             Assert.Equal(Misc.SUCCEED, BatchDataAccessLibrary.GetCommonBlocksByProject(ProjectFixture.Project, false, out blocks));
+            Assert.Equal(new[] { "CBA", "CBB", "CBE" }, blocks.Select(b => b.CommonBlockNam));
             Assert.All(blocks, b => Assert.Equal(Misc.UNIX_ORIGAL_TIME, b.CommonBlockModifiedTime));
             Assert.Equal(Misc.ERROR_NO_REF_SYSTEMVIEW_PROJECT, BatchDataAccessLibrary.GetCommonBlocksByProject(ProjectFixture.ProjectWithoutSystemView, false, out blocks));
         }

@@ -183,11 +183,11 @@ namespace BatchDataAccess.Tests
 
         /// <summary>
         /// Lays out the common blocks at the Windows-style paths the library builds: CommonBlock.dat, CB0001 and CB0002,
-        /// CB0003 of another kind, CB0004 with 63 data items, and UnitCB.edf
+        /// CB0003 of another kind, CB0004 with 63 data items, CB0005 with modify time 0, and UnitCB.edf
         /// </summary>
         private void LayCommonBlocks()
         {
-            File.WriteAllLines(Path.Combine(this.SystemViewPath, "CommonBlock.dat"), new[] { "1\tCBA\tCommon block A", "2\tCBB\tCommon block B" });
+            File.WriteAllLines(Path.Combine(this.SystemViewPath, "CommonBlock.dat"), new[] { "1\tCBA\tCommon block A", "2\tCBB\tCommon block B", "5\tCBE\tCommon block E" });
             string folder = this.SystemViewPath + @"\Batch\COMMON_BLOCK\";
             byte[][] items =
             {
@@ -204,6 +204,7 @@ namespace BatchDataAccess.Tests
                 new[] { Edf.Record(152, 0, "QTY", 8, "Quantity"), Edf.Record(152, 0, "TEMP", 8, "Temperature", 59, (byte)2) });
             WriteCommonBlock(folder + "CB0003.edf", Misc.ID_RECIPE_PROCEDURE_BUILDER, 64, items);
             WriteCommonBlock(folder + "CB0004.edf", Misc.ID_COMMON_BLOCK_BUILDER, 63, items);
+            Edf.Write(folder + "CB0005.edf", Misc.ID_COMMON_BLOCK_FILE, Misc.ID_COMMON_BLOCK_BUILDER, 0);
 
             Edf.Write(this.SystemViewPath + @"\Batch\" + Misc.FILE_NAME_UNIT_COMMON_BLOCK, Misc.ID_UNIT_COMMON_BLOCK_FILE, Misc.ID_UNIT_COMMON_BLOCK_BUILDER, ModifyTime,
                 "UTCB", 144, new[] { Edf.Record(144, 0, "UNIT1", 16, "CBA", 24, "CBB"), Edf.Record(144, 0, "UNIT2", 16, "CBB") },

@@ -174,7 +174,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess {
 
             time = header.ModifyTime;
 
-            if (header.ModifyTime != Misc.UNIX_ORIGAL_TIME)
+            if (header.ModifyTime != EdfFileAccessor.UintToDatetime(0))
             {
                 return true;
             }
