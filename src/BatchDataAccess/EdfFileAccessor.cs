@@ -12,8 +12,8 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
         {
             byte[] bytes = new byte[Marshal.SizeOf(typeof(T))];
 
-            fileStream.Seek(0, SeekOrigin.Begin);
-            fileStream.Read(bytes, (int)offset, Marshal.SizeOf(typeof(T)));
+            fileStream.Seek(offset, SeekOrigin.Begin);
+            fileStream.Read(bytes, 0, Marshal.SizeOf(typeof(T)));
             return Deserialize<T>(ref bytes);
         }
 
@@ -63,7 +63,11 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
                 try
                 {
                     handle.Seek(element.Offset, SeekOrigin.Begin);
-                    handle.Read(content, 0, (int)(element.Number * element.Pitch));
+                    if (handle.Read(content, 0, (int)(element.Number * element.Pitch)) != content.Length)
+                    {
+                        content = null;
+                        Logger.SetLog(LogType.ERROR, 0, Misc.GetErrorSourceLocation(), string.Format("{0} content is cut short in {1}", contentName, handle.Name));
+                    }
                 }
                 catch (Exception ex)
                 {
