@@ -90,6 +90,19 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
+        /// Asserts that no file of the laid-out projects is left open: Mono refuses an exclusive open of a file that this process holds
+        /// </summary>
+        public void AssertFilesClosed()
+        {
+            foreach (string path in Directory.GetFiles(this.Root, "*", SearchOption.AllDirectories))
+            {
+                using (new FileStream(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                {
+                }
+            }
+        }
+
+        /// <summary>
         /// Deletes the temporary folder
         /// </summary>
         public void Dispose()

@@ -183,7 +183,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 8: the recipe operations, their names and one of them, with a file of another kind
+        /// Job 8: the recipe operations, their names (the files closed again) and one of them, with a file of another kind
         /// </summary>
         [Fact]
         public void RecipeOperations()
@@ -198,6 +198,7 @@ namespace BatchDataAccess.Tests
             List<string> names;
             Assert.Equal(Misc.SUCCEED, BatchDataAccessLibrary.GetRecipeOperationNameList(ProjectFixture.Project, out names));
             Assert.Equal(new[] { "OP1", "OP2" }, names.OrderBy(n => n, System.StringComparer.Ordinal));
+            this.fixture.AssertFilesClosed();
 
             RecipeOperationInformation info;
             Assert.Equal(Misc.SUCCEED, BatchDataAccessLibrary.GetRecipeOperationInformation(ProjectFixture.Project, "OP2", out info));

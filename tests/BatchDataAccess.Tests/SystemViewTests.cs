@@ -12,11 +12,17 @@ namespace BatchDataAccess.Tests
     public class SystemViewTests
     {
         /// <summary>
+        /// The laid-out projects
+        /// </summary>
+        private readonly ProjectFixture fixture;
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="SystemViewTests" /> class.
         /// </summary>
         /// <param name="fixture">The laid-out projects</param>
         public SystemViewTests(ProjectFixture fixture)
         {
+            this.fixture = fixture;
         }
 
         /// <summary>
@@ -32,7 +38,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 10: the operations of an FCS with their model names, and an FCS that doesn't exist
+        /// Job 10: the operations of an FCS with their model names, their function block files closed again, and an FCS that doesn't exist
         /// </summary>
         [Fact]
         public void OperationsOfFcs()
@@ -42,6 +48,7 @@ namespace BatchDataAccess.Tests
             Assert.Equal(new[] { "OPA", "OPB" }, tags.Select(t => t.TagName));
             Assert.Equal(new[] { "Operation A", "OPSBL", "FCS0101" }, new[] { tags[0].TagComment, tags[0].ModelName, tags[0].StationName });
             Assert.All(tags, t => Assert.Equal(Misc.SUCCEED, t.HasError));
+            this.fixture.AssertFilesClosed();
 
             Assert.Equal(Misc.ERROR_CURRENT_NODE_ERROR, BatchDataAccessLibrary.GetOperationsByFcs(ProjectFixture.Project, "FCS0199", out tags));
         }
@@ -108,7 +115,8 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 13: the generic names of a unit with their tags' model names and comments, both calls, and a unit not on that FCS
+        /// Job 13: the generic names of a unit with their tags' model names and comments, both calls, the unit's function block
+        /// file closed again, and a unit not on that FCS
         /// </summary>
         [Fact]
         public void GenericNamesOfUnit()
@@ -120,6 +128,7 @@ namespace BatchDataAccess.Tests
 
             Assert.Equal(Misc.SUCCEED, BatchDataAccessLibrary.GetGenericNamesByUnitHighPERF(ProjectFixture.Project, "FCS0102", "UNIT1", out names));
             Assert.Equal(new[] { "DUP:OPC" }, names.Select(n => n.GenericName + ":" + n.TagName));
+            this.fixture.AssertFilesClosed();
 
             Assert.Equal(Misc.ERROR_CURRENT_NODE_ERROR, BatchDataAccessLibrary.GetGenericNamesByUnit(ProjectFixture.Project, "FCS0102", "UNIT2", out names));
             Assert.Equal(Misc.ERROR_CURRENT_NODE_ERROR, BatchDataAccessLibrary.GetGenericNamesByUnitHighPERF(ProjectFixture.Project, "FCS0101", "UNIT9", out names));
@@ -127,7 +136,7 @@ namespace BatchDataAccess.Tests
 
         /// <summary>
         /// Job 14: generic names of the unit recipe's units for unit operations and operations (the unit on two stations
-        /// read once, from the first station), and of all units
+        /// read once, from the first station), and of all units, the units' function block files closed again
         /// </summary>
         [Fact]
         public void GenericNameLists()
@@ -137,6 +146,7 @@ namespace BatchDataAccess.Tests
             Assert.Equal(new[] { "COOL", "HEAT", "STIR" }, names);
             Assert.Equal(Misc.SUCCEED, BatchDataAccessLibrary.GetOperationGenericNameList(ProjectFixture.Project, 1, 1, 1, out names));
             Assert.Equal(new[] { "CHG", "DRN" }, names);
+            this.fixture.AssertFilesClosed();
             Assert.Equal(Misc.SUCCEED, BatchDataAccessLibrary.GetAllGenericNameList(ProjectFixture.Project, out names));
             Assert.Equal(new[] { "CHG", "DRN", "WASH" }, names);
         }

@@ -590,6 +590,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
 
             if (Misc.SUCCEED != nRet)
             {
+                file.Close();
                 filePathWrapper.Dispose();
                 refTagWrapper.DBClose();
                 Logger.SetLog(LogType.ERROR, nRet, Misc.GetErrorSourceLocation(), "Instrument file error : " + filePath);
@@ -599,10 +600,13 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
             List<GenericNamePair> genericPairs = new List<GenericNamePair>();
             if (!file.GetUnitInstrumentGenericNames(out genericPairs) || null == genericPairs)
             {
+                file.Close();
                 filePathWrapper.Dispose();
                 refTagWrapper.DBClose();
                 return Misc.ERROR_FILE_FORMAT_ERROR;
             }
+
+            file.Close();
 
             List<BKETagTblInfo> operationAndUnitOpTagInfos = new List<BKETagTblInfo>();
             BKETagTblInfo[] operationTagInfos = GetTagInfoByType(refTagWrapper, string.Empty, Misc.INST_OPERATION);
@@ -1227,6 +1231,8 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
                 {
                     recipeOperations.Add(Path.GetFileNameWithoutExtension(file));
                 }
+
+                fileAccesssor.Close();
             }
 
             return Misc.SUCCEED;
@@ -1260,6 +1266,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
             BKETagTblInfo[] tagInfos = GetTagInfoByType(refTagWrapper, string.Empty, Misc.INST_UNIT_OPERATION);
             if (null == tagInfos)
             {
+                refTagWrapper.DBClose();
                 return Misc.ERROR_INTERFACE_UNKNOWN_ERROR;
             }
 
@@ -1451,6 +1458,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
                     FileAccessor file = new FileAccessor(edfFilePath);
                     if (!file.IsCommonBlock())
                     {
+                        file.Close();
                         return Misc.ERROR_FILE_FORMAT_ERROR;
                     }
 
@@ -1519,6 +1527,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
                     FileAccessor file = new FileAccessor(edfFilePath);
                     if (!file.IsCommonBlock())
                     {
+                        file.Close();
                         return Misc.ERROR_FILE_FORMAT_ERROR;
                     }
 
@@ -1565,6 +1574,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
             FileAccessor file = new FileAccessor(edfFilePath);
             if (!file.IsCommonBlock())
             {
+                file.Close();
                 return Misc.ERROR_FILE_FORMAT_ERROR;
             }
 
@@ -1620,6 +1630,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
                     FileAccessor file = new FileAccessor(edfFilePath);
                     if (!file.IsCommonBlock())
                     {
+                        file.Close();
                         return Misc.ERROR_FILE_FORMAT_ERROR;
                     }
 
@@ -1679,6 +1690,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
                     FileAccessor file = new FileAccessor(edfFilePath);
                     if (!file.IsCommonBlock())
                     {
+                        file.Close();
                         return Misc.ERROR_FILE_FORMAT_ERROR;
                     }
 
@@ -1739,6 +1751,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
                     FileAccessor file = new FileAccessor(edfFilePath);
                     if (!file.IsCommonBlock())
                     {
+                        file.Close();
                         return Misc.ERROR_FILE_FORMAT_ERROR;
                     }
 
@@ -1789,6 +1802,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
 
             if (!file.IsUnitCommonBlk())
             {
+                file.Close();
                 return Misc.ERROR_FILE_FORMAT_ERROR;
             }
 
@@ -1836,6 +1850,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
 
             if (!file.IsCommonBlock())
             {
+                file.Close();
                 return Misc.ERROR_FILE_FORMAT_ERROR;
             }
 
@@ -1925,6 +1940,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
 
             if (Misc.SUCCEED != nRet)
             {
+                file.Close();
                 filePathWrapper.Dispose();
                 refTagWrapper.DBClose();
                 Logger.SetLog(LogType.ERROR, nRet, Misc.GetErrorSourceLocation(), "Instrument file error : " + filePath);
@@ -1934,10 +1950,13 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
             List<GenericNamePair> genericPairs = new List<GenericNamePair>();
             if (!file.GetUnitInstrumentGenericNames(out genericPairs) || null == genericPairs)
             {
+                file.Close();
                 filePathWrapper.Dispose();
                 refTagWrapper.DBClose();
                 return Misc.ERROR_FILE_FORMAT_ERROR;
             }
+
+            file.Close();
 
             // Out put
             foreach (GenericNamePair genericPair in genericPairs)
@@ -2183,10 +2202,13 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
             string modelName = null;
             if (file.IsInvalid || !file.IsFunctionBlock() || !file.GetTagModelName(out modelName))
             {
+                file.Close();
                 info.HasError = Misc.ERROR_FILE_ERROR;
                 Logger.SetLog(LogType.ERROR, 0, Misc.GetErrorSourceLocation(), "File format error : " + tagInstrumentPath);
                 return Misc.ERROR_FILE_ERROR;
             }
+
+            file.Close();
 
             info.TagComment = tagInfo.strTagComment;
             info.ModelName = modelName;
@@ -2306,6 +2328,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
 
             if (Misc.SUCCEED != nRet)
             {
+                file.Close();
                 Logger.SetLog(LogType.ERROR, nRet, Misc.GetErrorSourceLocation(), "Instrument file error : " + filePath);
                 return Misc.ERROR_INTERFACE_UNKNOWN_ERROR;
             }
@@ -2313,8 +2336,11 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
             List<GenericNamePair> genericPairs = new List<GenericNamePair>();
             if (!file.GetUnitInstrumentGenericNames(out genericPairs) || null == genericPairs)
             {
+                file.Close();
                 return Misc.ERROR_FILE_FORMAT_ERROR;
             }
+
+            file.Close();
 
             // Out put
             foreach (GenericNamePair genericPair in genericPairs)
