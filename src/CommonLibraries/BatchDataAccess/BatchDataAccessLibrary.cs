@@ -423,8 +423,9 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
                 bool ret2 = true;
 
                 string fileName = Path.GetFileNameWithoutExtension(filePath);
-                ret2 &= uint.TryParse(fileName.Substring(5), out rcpInformation.UnitRecipeNumber);
-                rcpInformation.Comment = comments[rcpInformation.UnitRecipeNumber - 1];
+                ret2 &= uint.TryParse(fileName.Substring(5), out rcpInformation.UnitRecipeNumber) &&
+                        rcpInformation.UnitRecipeNumber > 0 && rcpInformation.UnitRecipeNumber <= comments.Length;
+                rcpInformation.Comment = ret2 ? comments[rcpInformation.UnitRecipeNumber - 1] : string.Empty;
                 ret2 &= file.GetModifyTime(out rcpInformation.ModifiedDateTime);
                 rcpInformation.HasError = !ret2 ? Misc.ERROR_FILE_ERROR : Misc.SUCCEED;
                 file.Close();
@@ -809,10 +810,19 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
             }
 
             CBKEFilePathWrapper filePathWrpper = new CBKEFilePathWrapper();
-            filePathWrpper.InitProject(systemViewProjectName);
+            if (Misc.SUCCEED_INTERFACE != filePathWrpper.InitProject(systemViewProjectName))
+            {
+                Logger.SetLog(LogType.ERROR, 0, Misc.GetErrorSourceLocation(), "CBKEFilePathWrapper.InitProject() failed : " + systemViewProjectName);
+                return Misc.ERROR_INTERFACE_UNKNOWN_ERROR;
+            }
 
             CBKEEdaRefTagWrapper refTagWrapper = new CBKEEdaRefTagWrapper();
-            refTagWrapper.DBOpen(Path.Combine(systemViewProjectPath, Misc.FILE_SUBPATH_OF_REFTAG), 0, 1);
+            if (Misc.SUCCEED_INTERFACE != refTagWrapper.DBOpen(Path.Combine(systemViewProjectPath, Misc.FILE_SUBPATH_OF_REFTAG), 0, 1))
+            {
+                filePathWrpper.Dispose();
+                Logger.SetLog(LogType.ERROR, 0, Misc.GetErrorSourceLocation(), "CBKEEdaRefTagWrapper.DBOpen() failed : " + systemViewProjectPath);
+                return Misc.ERROR_INTERFACE_UNKNOWN_ERROR;
+            }
 
             BKETagTblInfo[] tagInfos = GetTagInfoByType(refTagWrapper, fcsName, Misc.INST_OPERATION);
 
@@ -1055,7 +1065,14 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
             else
             {
                 BKETagTblInfo[] allUnitTags = GetTagInfoByType(refTagWrapper, string.Empty, Misc.INST_UINT);
-                unitTagInfos = new List<BKETagTblInfo>(allUnitTags);
+                if (null == allUnitTags)
+                {
+                    retInst = Misc.ERROR_INTERFACE_UNKNOWN_ERROR;
+                }
+                else
+                {
+                    unitTagInfos = new List<BKETagTblInfo>(allUnitTags);
+                }
             }
 
             refTagWrapper.Dispose();
@@ -2465,12 +2482,19 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
             }
 
             CBKEBatchEpaPrcMngWrapper epaPrcMngWrapper = new CBKEBatchEpaPrcMngWrapper();
-            epaPrcMngWrapper.Initialize(systemViewProjectName, systemViewProjectPath);
+            nRet = epaPrcMngWrapper.Initialize(systemViewProjectName, systemViewProjectPath);
+            if (nRet != Misc.SUCCEED_INTERFACE)
+            {
+                epaPrcMngWrapper.Dispose();
+                Logger.SetLog(LogType.ERROR, nRet, Misc.GetErrorSourceLocation(), "CBKEBatchEpaPrcMngWrapper.Initialize() error!");
+                return Misc.ERROR_INTERFACE_ERROR;
+            }
 
             List<BKETrainPathUnitInfo> tmpTrainPathInfos = new List<BKETrainPathUnitInfo>();
             nRet = epaPrcMngWrapper.AllTrainPathList(((int)recipeGroupNumber), ref tmpTrainPathInfos);
             if (nRet != Misc.SUCCEED_INTERFACE)
             {
+                epaPrcMngWrapper.Dispose();
                 return Misc.ERROR_INTERFACE_ERROR;
             }
 
@@ -2509,6 +2533,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
                 }
             }
 
+            epaPrcMngWrapper.Dispose();
             return Misc.SUCCEED;
         }
 
