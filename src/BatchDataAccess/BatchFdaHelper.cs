@@ -66,9 +66,9 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
             {
                 // Please refer API document, if you want to know the detail about this API and the arg "StyleId".
                 statusValue = CBKEFDAWrapper.FDACertifyEngineer(
-                (uint)info.ProgramID,
+                info.ProgramID,
                 info.ProgramName,
-                (uint)info.ActionID,
+                info.ActionID,
                 info.ProjectName,
                 ref reason,
                 info.FDAStyle);
@@ -105,9 +105,9 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
             {
                 // Please read the API document, if you want to know the detail about the arguments.
                 statusValue = CBKEFDAWrapper.FDAPutLogAndFile(
-                    (uint)info.ProgramID,
+                    info.ProgramID,
                     info.ProgramName,
-                    (uint)info.ActionID,
+                    info.ActionID,
                     info.ProjectName,
                     info.Reason,
                     info.Message,

@@ -19,7 +19,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
             System.IntPtr modulePtr = System.IntPtr.Zero;
             try
             {
-                modulePtr = new System.IntPtr((long)CResourceHandleWrapper.LoadModuleResourceHandle(dllName));
+                modulePtr = new System.IntPtr(CResourceHandleWrapper.LoadModuleResourceHandle(dllName));
             }
             catch (Exception ex)
             {

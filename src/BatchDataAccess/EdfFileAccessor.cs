@@ -19,11 +19,8 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
 
         public static T Deserialize<T>(ref byte[] bytes)
         {
-            T temp;
-            temp = default(T);
-
             GCHandle gch = GCHandle.Alloc(bytes, GCHandleType.Pinned);
-            temp = (T)Marshal.PtrToStructure(gch.AddrOfPinnedObject(), typeof(T));
+            T temp = (T)Marshal.PtrToStructure(gch.AddrOfPinnedObject(), typeof(T));
             gch.Free();
 
             return temp;
