@@ -26,7 +26,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
         /// Item initial value
         /// </summary>
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16)]
-        byte[] Int;
+        byte[] initialValue;
 
         /// <summary>
         /// Item engineering unit
@@ -200,7 +200,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.Batch.Library.BatchDataAccess
         {
             get
             {
-                return Encoding.Default.GetString(this.Int).Replace("\0", "");
+                return Encoding.Default.GetString(this.initialValue).Replace("\0", "");
             }
         }
 
