@@ -6,7 +6,7 @@ using Xunit;
 namespace BatchDataAccess.Tests
 {
     /// <summary>
-    /// Jobs 15 to 18: common blocks, their data items, the unit common block and array correspondence
+    /// Common blocks, their data items, the unit common block and array correspondence
     /// </summary>
     [Collection("Project")]
     public class CommonBlockTests
@@ -20,7 +20,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 15: the common blocks of CommonBlock.dat, with the modified times of their files (one with modify time 0 left out) or without
+        /// The common blocks of CommonBlock.dat, with the modified times of their files (one with modify time 0 left out) or without
         /// </summary>
         [Fact]
         public void CommonBlocks()
@@ -37,7 +37,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 16: the data items of a common block by name and by number, an item's comment and data type
+        /// The data items of a common block by name and by number, an item's comment and data type
         /// </summary>
         [Fact]
         public void CommonBlockItems()
@@ -63,7 +63,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 16: the menus of items entered by menu label, menu data and menu number, and of an item without menu
+        /// The menus of items entered by menu label, menu data and menu number, and of an item without menu
         /// </summary>
         [Fact]
         public void CommonBlockItemMenus()
@@ -85,7 +85,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 16: an unknown common block, an item that isn't there (found nothing, no error) or of an unknown type,
+        /// An unknown common block, an item that isn't there (found nothing, no error) or of an unknown type,
         /// a file of another kind or with an FDTI section of the wrong size
         /// </summary>
         [Fact]
@@ -106,7 +106,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 17: the common blocks of units, operations and generic names
+        /// The common blocks of units, operations and generic names
         /// </summary>
         [Fact]
         public void UnitCommonBlocks()
@@ -121,7 +121,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 18: the array correspondence of a common block
+        /// The array correspondence of a common block
         /// </summary>
         [Fact]
         public void ArrayCorrespondence()

@@ -7,7 +7,7 @@ using Xunit;
 namespace BatchDataAccess.Tests
 {
     /// <summary>
-    /// Jobs 19 and 20: FDA permission, certification and log entry; module resource handle
+    /// FDA permission, certification and log entry; module resource handle
     /// </summary>
     [Collection("Project")]
     public class FdaAndResourceTests
@@ -27,7 +27,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 19: permission and certification granted, and a log record with the unit recipe path from \Recipe\ on
+        /// Permission and certification granted, and a log record with the unit recipe path from \Recipe\ on
         /// </summary>
         [Fact]
         public void FdaPermissionCertificationAndLogEntry()
@@ -44,7 +44,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 19: a refused call gives ERROR_FDA_FAILED, and certification an empty reason
+        /// A refused call gives ERROR_FDA_FAILED, and certification an empty reason
         /// </summary>
         [Fact]
         public void FdaRefusal()
@@ -56,7 +56,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 20: a module file gives a handle, the same one twice; a missing one gives none
+        /// A module file gives a handle, the same one twice; a missing one gives none
         /// </summary>
         [Fact]
         public void ModuleResourceHandle()

@@ -7,7 +7,7 @@ using Xunit;
 namespace BatchDataAccess.Tests
 {
     /// <summary>
-    /// Jobs 1 to 8: batch project, recipe groups, recipes, procedures and recipe operations
+    /// Batch project, recipe groups, recipes, procedures and recipe operations
     /// </summary>
     [Collection("Project")]
     public class RecipeTests
@@ -27,7 +27,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 1: a registered project, its folder and its SystemView project are found
+        /// A registered project, its folder and its SystemView project are found
         /// </summary>
         [Fact]
         public void ProjectChecks()
@@ -38,7 +38,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 1: an unknown project, a missing Recipe folder and a missing SystemView reference are told apart
+        /// An unknown project, a missing Recipe folder and a missing SystemView reference are told apart
         /// </summary>
         [Fact]
         public void ProjectChecksRefuseUnknownProjectsAndMissingParts()
@@ -50,7 +50,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 2: the registry values of a project, and the version management both ways
+        /// The registry values of a project, and the version management both ways
         /// </summary>
         [Fact]
         public void ProjectInformation()
@@ -67,7 +67,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 3: groups with their GroupInfo.txt, and a group folder without it
+        /// Groups with their GroupInfo.txt, and a group folder without it
         /// </summary>
         [Fact]
         public void RecipeGroups()
@@ -86,7 +86,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 4: the servers of a group, a group without GroupInfo.txt and group number 0
+        /// The servers of a group, a group without GroupInfo.txt and group number 0
         /// </summary>
         [Fact]
         public void TargetHISNames()
@@ -100,7 +100,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 5: the recipes and subgroups directly in the root, a subgroup and a nested subgroup
+        /// The recipes and subgroups directly in the root, a subgroup and a nested subgroup
         /// </summary>
         [Fact]
         public void BrowseRecipesAndSubgroups()
@@ -123,7 +123,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 5: a subgroup or group that is not there, no path, an unknown project
+        /// A subgroup or group that is not there, no path, an unknown project
         /// </summary>
         [Fact]
         public void BrowseRefusesMissingSubgroupGroupAndPath()
@@ -138,7 +138,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 6: the procedure of a recipe with its header's name and comment
+        /// The procedure of a recipe with its header's name and comment
         /// </summary>
         [Fact]
         public void RecipeProcedure()
@@ -152,7 +152,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 6: a recipe without procedure, one without header, one that is not there
+        /// A recipe without procedure, one without header, one that is not there
         /// </summary>
         [Fact]
         public void RecipeProcedureOfRecipesWithoutProcedureOrHeader()
@@ -165,7 +165,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 7: the unit recipe procedures with their comments from the header, and a recipe without header
+        /// The unit recipe procedures with their comments from the header, and a recipe without header
         /// </summary>
         [Fact]
         public void UnitRecipeProcedures()
@@ -183,7 +183,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 8: the recipe operations, their names (the files closed again) and one of them, with a file of another kind
+        /// The recipe operations, their names (the files closed again) and one of them, with a file of another kind
         /// </summary>
         [Fact]
         public void RecipeOperations()

@@ -6,7 +6,7 @@ using Xunit;
 namespace BatchDataAccess.Tests
 {
     /// <summary>
-    /// Jobs 9 to 14: the SystemView project of a batch project: FCS, tags, instruments of a unit recipe, generic names
+    /// The SystemView project of a batch project: FCS, tags, instruments of a unit recipe, generic names
     /// </summary>
     [Collection("Project")]
     public class SystemViewTests
@@ -26,7 +26,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 9: the FCS folders of the SystemView project, and a project that refers to none
+        /// The FCS folders of the SystemView project, and a project that refers to none
         /// </summary>
         [Fact]
         public void FcsList()
@@ -38,7 +38,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 10: the operations of an FCS with their model names, their function block files closed again, and an FCS that doesn't exist
+        /// The operations of an FCS with their model names, their function block files closed again, and an FCS that doesn't exist
         /// </summary>
         [Fact]
         public void OperationsOfFcs()
@@ -54,7 +54,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 11: all operation tags and all unit operation tags
+        /// All operation tags and all unit operation tags
         /// </summary>
         [Fact]
         public void OperationAndUnitOperationTagLists()
@@ -67,7 +67,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 12: the units of a unit recipe from its header and through trains and paths (T* and a path completed
+        /// The units of a unit recipe from its header and through trains and paths (T* and a path completed
         /// from the train before it), a unit on two stations marked as duplicate
         /// </summary>
         [Fact]
@@ -86,7 +86,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 12: train and path "*" take every train and path of the group; no unit and no train means no instrument
+        /// Train and path "*" take every train and path of the group; no unit and no train means no instrument
         /// </summary>
         [Fact]
         public void InstrumentsThroughAsteriskTrainAndPath()
@@ -103,7 +103,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 12: unit recipe number 0
+        /// Unit recipe number 0
         /// </summary>
         [Fact]
         public void InstrumentsRefuseUnitRecipeZero()
@@ -115,7 +115,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 13: the generic names of a unit with their tags' model names and comments, both calls, the unit's function block
+        /// The generic names of a unit with their tags' model names and comments, both calls, the unit's function block
         /// file closed again, and a unit not on that FCS
         /// </summary>
         [Fact]
@@ -135,7 +135,7 @@ namespace BatchDataAccess.Tests
         }
 
         /// <summary>
-        /// Job 14: generic names of the unit recipe's units for unit operations and operations (the unit on two stations
+        /// Generic names of the unit recipe's units for unit operations and operations (the unit on two stations
         /// read once, from the first station), and of all units, the units' function block files closed again
         /// </summary>
         [Fact]
